@@ -1,0 +1,13 @@
+namespace zalsaRel.Core.AppFlow.Model
+{
+    /// <summary>
+    /// ScreenVisitor is 0, so it is the default value of an uninitialised ServerAction.
+    /// </summary>
+    public enum ServerAction
+    {
+        ScreenVisitor,
+        ValidateVisitorGalvatecTurkey,
+        ValidateVisitor,
+        FindVisitorByPicture
+    }
+}
