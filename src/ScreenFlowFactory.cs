@@ -148,11 +148,11 @@ public class ScreenFlowFactory
             .AddChild(new ServerInteractionsScreen
             {
                 Action = ServerAction.ValidateVisitor
-            }, sptactCleanUp: false);
+            }, allowNavigateBack: false);
 
         // Compares the data field against the literal "Yes". Any other value, including a missing
         // one, fails to match and falls to the fallback branch.
-        var validationFailedCondition = new DataFieldCondition(nameof(DataFieldId.VisitorValidationFailed), Operator.Equals, "Yes");
+        var validationFailedCondition = new DataFieldCondition(DataFieldKeys.VISITOR_VALIDATION_FAILED, Operator.Equals, "Yes");
             
         var flowConditions = new IGenericFlowCondition[]{ validationFailedCondition };
             
@@ -163,7 +163,7 @@ public class ScreenFlowFactory
 
         // Compares against the literal "No", so only that exact value sends the visitor to the
         // host-not-found screen.
-        var connditionalCheck2 = new DataFieldCondition(nameof(DataFieldId.HostSelected), Operator.Equals, "No");
+        var connditionalCheck2 = new DataFieldCondition(DataFieldKeys.HOST_SELECTED, Operator.Equals, "No");
         var flowConditions2 = new IGenericFlowCondition[] { connditionalCheck2 };
         // The fallback of the failure condition, so host selection is reached only when validation
         // did not fail.

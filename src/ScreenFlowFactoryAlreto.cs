@@ -23,8 +23,7 @@ public class ScreenFlowFactoryAlreto
     protected VirtualEndScreen EndScreen { get; } = new();
 
     /// <summary>
-    /// The ID scan activity is created without flow.AddActivity, unlike the other factories.
-    /// Whether it becomes the root depends on the ScreenFlowActivity constructor.
+    /// The ID scan activity is added to the flow as the first child of its virtual root.
     /// </summary>
     public ScreenFlowTree BuildDefaultFlow()
     {
@@ -50,6 +49,7 @@ public class ScreenFlowFactoryAlreto
         {
             ShowInstructions = false
         });
+        flow.AddActivity(idScanningScreenActivity);
             
         // Returns the photo activity so validation can be chained after it.
         return idScanningScreenActivity
@@ -71,9 +71,9 @@ public class ScreenFlowFactoryAlreto
             .AddChild(new ServerInteractionsScreen
             {
                 Action = ServerAction.ValidateVisitor
-            }, sptactCleanUp: false);
+            }, allowNavigateBack: false);
 
-        var validationFailedCondition = new DataFieldCondition(nameof(DataFieldId.VisitorValidationFailed), Operator.Equals, "Yes");
+        var validationFailedCondition = new DataFieldCondition(DataFieldKeys.VISITOR_VALIDATION_FAILED, Operator.Equals, "Yes");
 
         var flowConditions = new IGenericFlowCondition[]{ validationFailedCondition };
             
@@ -81,7 +81,7 @@ public class ScreenFlowFactoryAlreto
         validateVisitorAction.AddChild(ValidationFailedScreen, condition: validationFailedCondition)
             .AddChild(EndScreen);
 
-        var connditionalCheck2 = new DataFieldCondition(nameof(DataFieldId.HostSelected), Operator.Equals, "No");
+        var connditionalCheck2 = new DataFieldCondition(DataFieldKeys.HOST_SELECTED, Operator.Equals, "No");
         var flowConditions2 = new IGenericFlowCondition[] { connditionalCheck2 };
         // Host selection is reached only through the fallback, meaning validation did not report
         // "Yes" for failure.

@@ -16,7 +16,7 @@ public class ScreenFlowFactoryLateValidation : ScreenFlowFactory
     /// <param name="startActivity">First activity node</param>
     protected override void CreateCommonFlowForActivity(ScreenFlowActivity startActivity)
     {
-        var connditionalCheck = new DataFieldCondition(nameof(DataFieldId.HostSelected), Operator.Equals, "No");
+        var connditionalCheck = new DataFieldCondition(DataFieldKeys.HOST_SELECTED, Operator.Equals, "No");
         var flowConditions = new IGenericFlowCondition[] { connditionalCheck };
 
         // This is the photo activity, not a validation step. The name is kept because the
@@ -33,7 +33,7 @@ public class ScreenFlowFactoryLateValidation : ScreenFlowFactory
             .AddChild(new ServerInteractionsScreen
             {
                 Action = ServerAction.ValidateVisitor
-            }, sptactCleanUp: false);
+            }, allowNavigateBack: false);
             
         // Fallback of the host-not-found check, so a selected host validates right away. Each
         // branch gets its own validation activity.
@@ -41,10 +41,10 @@ public class ScreenFlowFactoryLateValidation : ScreenFlowFactory
             .AddChild(new ServerInteractionsScreen
             {
                 Action = ServerAction.ValidateVisitor
-            }, sptactCleanUp: false, condition: new FallbackCondition(flowConditions));
+            }, allowNavigateBack: false, condition: new FallbackCondition(flowConditions));
 
 
-        var validationFailedCondition = new DataFieldCondition(nameof(DataFieldId.VisitorValidationFailed), Operator.Equals, "Yes");
+        var validationFailedCondition = new DataFieldCondition(DataFieldKeys.VISITOR_VALIDATION_FAILED, Operator.Equals, "Yes");
         var flowConditions2 = new IGenericFlowCondition[]{ validationFailedCondition };
 
         // Both validation activities need their own failure branch. The shared failure screen and

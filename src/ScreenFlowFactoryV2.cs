@@ -141,9 +141,9 @@ public class ScreenFlowFactoryV2
             .AddChild(new ServerInteractionsScreen
             {
                 Action = ServerAction.ValidateVisitor
-            }, sptactCleanUp: false);
+            }, allowNavigateBack: false);
 
-        var validationFailedCondition = new DataFieldCondition(nameof(DataFieldId.VisitorValidationFailed), Operator.Equals, "Yes");
+        var validationFailedCondition = new DataFieldCondition(DataFieldKeys.VISITOR_VALIDATION_FAILED, Operator.Equals, "Yes");
 
         var flowConditions = new IGenericFlowCondition[]{ validationFailedCondition };
             
@@ -151,7 +151,7 @@ public class ScreenFlowFactoryV2
         validateVisitorAction.AddChild(ValidationFailedScreen, condition: validationFailedCondition)
             .AddChild(EndScreen);
 
-        var connditionalCheck2 = new DataFieldCondition(nameof(DataFieldId.HostSelected), Operator.Equals, "No");
+        var connditionalCheck2 = new DataFieldCondition(DataFieldKeys.HOST_SELECTED, Operator.Equals, "No");
         var flowConditions2 = new IGenericFlowCondition[] { connditionalCheck2 };
         // Fallback of the failure check, so host selection is reached only after a successful
         // validation.

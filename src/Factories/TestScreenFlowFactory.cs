@@ -52,10 +52,10 @@ namespace zalsaRel.Core.AppFlow.Factories
 				TextToShow = WordKeys.DIALOG_QRCODE_NOTFOUND,
 				CountdownTimerEnabled = true,
 				BackButtonEnabled = true,
-			}, new_condition: notFoundCondition);
+			}, condition: notFoundCondition);
 
 			firstActivity.AddChild(documentScreen).AddChild(endScreen);
-			barcodeActivity.AddChild(documentScreen, precond: new FallbackCondition(new[] { notFoundCondition })).AddChild(endScreen);
+			barcodeActivity.AddChild(documentScreen, condition: new FallbackCondition(new[] { notFoundCondition })).AddChild(endScreen);
 
 			return signOutFlow;
 		}
@@ -97,11 +97,11 @@ namespace zalsaRel.Core.AppFlow.Factories
 
 			var unregisteredScreen = CreateNotPreregisteredScreen();
 
-			barcodeActivity.AddChild(networkScreen, new_condition: networkError);
-			barcodeActivity.AddChild(notFoundScreen, new_condition: notFoundCondition);
-			barcodeActivity.AddChild(unregisteredScreen, new_condition: notPreregistered);
+			barcodeActivity.AddChild(networkScreen, condition: networkError);
+			barcodeActivity.AddChild(notFoundScreen, condition: notFoundCondition);
+			barcodeActivity.AddChild(unregisteredScreen, condition: notPreregistered);
 			// With no error set, the flow ends here and goes on in the "Default" flow.
-			barcodeActivity.AddChild(new VirtualEndScreen { ContinueWithFlowId = "Default" }, precond: new FallbackCondition(new[] { notFoundCondition, networkError, notPreregistered }));
+			barcodeActivity.AddChild(new VirtualEndScreen { ContinueWithFlowId = "Default" }, condition: new FallbackCondition(new[] { notFoundCondition, networkError, notPreregistered }));
 
 			// Sign-out branch next to the barcode scan: sign-out screen, sign-out documents, then
 			// end.
@@ -116,14 +116,14 @@ namespace zalsaRel.Core.AppFlow.Factories
 				ScreenTitleLabelId = WordKeys.CONNECTION_ERROR_HEADER,
 				TextToShow = WordKeys.CONNECTION_ERROR,
 				CountdownTimerEnabled = true,
-			}, new_condition: networkError);
+			}, condition: networkError);
 			searchActivity.AddChild(new GenericTextScreen
 			{
 				ScreenTitleLabelId = WordKeys.DIALOG_QRCODE_NOTFOUND_HEADER,
 				TextToShow = WordKeys.DIALOG_QRCODE_NOTFOUND,
 				CountdownTimerEnabled = true,
-			}, new_condition: notFoundCondition);
-			searchActivity.AddChild(CreateNotPreregisteredScreen(), new_condition: notPreregistered);
+			}, condition: notFoundCondition);
+			searchActivity.AddChild(CreateNotPreregisteredScreen(), condition: notPreregistered);
 			// Passes false for the second argument, where the barcode branches use the default;
 			// the fallback still covers all three error conditions.
 			searchActivity.AddChild(new VirtualEndScreen { ContinueWithFlowId = "Default" }, false, new FallbackCondition(new[] { networkError, notFoundCondition, notPreregistered }));
@@ -161,19 +161,19 @@ namespace zalsaRel.Core.AppFlow.Factories
 			var searchActivity = greetingsActivity.AddChild(new ReturningVisitorSearchScreen { SearchMode = ReturningVisitorSearchMode.ReturningVisitor });
 			// This error screen has an empty title id, where the other connection error screens
 			// use CONNECTION_ERROR_HEADER.
-			searchActivity.AddChild(new GenericTextScreen { ScreenTitleLabelId = "", TextToShow = WordKeys.CONNECTION_ERROR, CountdownTimerEnabled = true }, new_condition: networkCondition);
-			searchActivity.AddChild(new VirtualEndScreen { ContinueWithFlowId = "Default" }/* so the kiosk would jump to default flow (change mode) */, precond: new FallbackCondition(new[] { networkCondition }));
+			searchActivity.AddChild(new GenericTextScreen { ScreenTitleLabelId = "", TextToShow = WordKeys.CONNECTION_ERROR, CountdownTimerEnabled = true }, condition: networkCondition);
+			searchActivity.AddChild(new VirtualEndScreen { ContinueWithFlowId = "Default" }/* so the kiosk would jump to default flow (change mode) */, condition: new FallbackCondition(new[] { networkCondition }));
 
 
 			// The barcode scan hangs off the search activity, as a sibling of its error and end
 			// branches.
 			var barcodeActivity = searchActivity.AddChild(new BarcodeScanScreen { ScanMode = BarcodeScanMode.ReturningVisitor });
 
-			barcodeActivity.AddChild(new GenericTextScreen { ScreenTitleLabelId = WordKeys.CONNECTION_ERROR_HEADER, TextToShow = WordKeys.CONNECTION_ERROR, CountdownTimerEnabled = true, BackButtonEnabled = true }, new_condition: networkCondition);
-			barcodeActivity.AddChild(new GenericTextScreen { ScreenTitleLabelId = WordKeys.DIALOG_QRCODE_NOTFOUND_HEADER, TextToShow = WordKeys.DIALOG_QRCODE_NOTFOUND, CountdownTimerEnabled = true, BackButtonEnabled = true }, new_condition: notFoundCondition);
+			barcodeActivity.AddChild(new GenericTextScreen { ScreenTitleLabelId = WordKeys.CONNECTION_ERROR_HEADER, TextToShow = WordKeys.CONNECTION_ERROR, CountdownTimerEnabled = true, BackButtonEnabled = true }, condition: networkCondition);
+			barcodeActivity.AddChild(new GenericTextScreen { ScreenTitleLabelId = WordKeys.DIALOG_QRCODE_NOTFOUND_HEADER, TextToShow = WordKeys.DIALOG_QRCODE_NOTFOUND, CountdownTimerEnabled = true, BackButtonEnabled = true }, condition: notFoundCondition);
 			// Ends into "Default" only when VisitorFound is not "No" and there is no network
 			// error.
-			barcodeActivity.AddChild(new VirtualEndScreen { ContinueWithFlowId = "Default" }, precond: new FallbackCondition(new[] { notFoundCondition, networkCondition })); // invalid barcode or network error
+			barcodeActivity.AddChild(new VirtualEndScreen { ContinueWithFlowId = "Default" }, condition: new FallbackCondition(new[] { notFoundCondition, networkCondition })); // invalid barcode or network error
 
 			barcodeActivity.AddChild(new VisitorSignOutScreen()).AddChild(new LegalDocumentsScreen { DocumentType = LegalFlowType.SignOut }).AddChild(new VirtualEndScreen()); // cancel flow (SignOut screen, legal documents, exit)
 
@@ -215,10 +215,10 @@ namespace zalsaRel.Core.AppFlow.Factories
 
 			var unregisteredScreen = CreateNotPreregisteredScreen();
 
-			barcodeActivity.AddChild(networkScreen, new_condition: networkError);
-			barcodeActivity.AddChild(notFoundScreen, new_condition: notFoundCondition);
-			barcodeActivity.AddChild(unregisteredScreen, new_condition: notPreregistered);
-			barcodeActivity.AddChild(new VirtualEndScreen { ContinueWithFlowId = "Default" }, precond: new FallbackCondition(new[] { notFoundCondition, networkError, notPreregistered }));
+			barcodeActivity.AddChild(networkScreen, condition: networkError);
+			barcodeActivity.AddChild(notFoundScreen, condition: notFoundCondition);
+			barcodeActivity.AddChild(unregisteredScreen, condition: notPreregistered);
+			barcodeActivity.AddChild(new VirtualEndScreen { ContinueWithFlowId = "Default" }, condition: new FallbackCondition(new[] { notFoundCondition, networkError, notPreregistered }));
 
 			barcodeActivity.AddChild(new VisitorSignOutScreen())
 				.AddChild(new LegalDocumentsScreen { DocumentType = LegalFlowType.SignOut })
@@ -276,7 +276,7 @@ namespace zalsaRel.Core.AppFlow.Factories
 
 			// One end screen instance closes the failure branch and both host branches.
 			var exitScreen = new VirtualEndScreen();
-			wizardScreen.AddChild(validationFailedScreen, new_condition: hostField).AddChild(exitScreen);
+			wizardScreen.AddChild(validationFailedScreen, condition: hostField).AddChild(exitScreen);
 
 			// HostSelected equal to "No" passes through the host-not-found screen before the
 			// sign-in documents; otherwise the documents come straight away.
@@ -285,8 +285,8 @@ namespace zalsaRel.Core.AppFlow.Factories
 
 			var hostSelection = wizardScreen.AddChild(new PictureTakingScreen(), true, new FallbackCondition(hostCond)).AddChild(new HostSelectionScreen());
 
-			hostSelection.AddChild(new HostNotFoundScreen(), new_condition: hostSelected).AddChild(new LegalDocumentsScreen { DocumentType = LegalFlowType.SignIn }).AddChild(new MeetingDetailsScreen()).AddChild(new BadgePrintingScreen()).AddChild(exitScreen);
-			hostSelection.AddChild(new LegalDocumentsScreen { DocumentType = LegalFlowType.SignIn }, precond: new FallbackCondition(hostSelectedCond)).AddChild(new MeetingDetailsScreen()).AddChild(new BadgePrintingScreen()).AddChild(exitScreen);
+			hostSelection.AddChild(new HostNotFoundScreen(), condition: hostSelected).AddChild(new LegalDocumentsScreen { DocumentType = LegalFlowType.SignIn }).AddChild(new MeetingDetailsScreen()).AddChild(new BadgePrintingScreen()).AddChild(exitScreen);
+			hostSelection.AddChild(new LegalDocumentsScreen { DocumentType = LegalFlowType.SignIn }, condition: new FallbackCondition(hostSelectedCond)).AddChild(new MeetingDetailsScreen()).AddChild(new BadgePrintingScreen()).AddChild(exitScreen);
 		}
 	}
 }

@@ -40,7 +40,7 @@ namespace zalsaRel.Core.AppFlow.Logic
 
         }
 
-        public FallbackCondition(IEnumerable<IGenericFlowCondition> otherConditions)
+        public FallbackCondition(params IGenericFlowCondition[] otherConditions)
         {
             OtherConditions = otherConditions; 
         }

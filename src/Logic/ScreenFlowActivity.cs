@@ -1,4 +1,5 @@
 using zalsaRel.Core.AppFlow.Interfaces;
+using zalsaRel.Core.AppFlow.Model;
 using System;
 using System.Linq;
 
