@@ -16,7 +16,7 @@ namespace zalsaRel.Core.AppFlow.Tests
                 .SelectMany(t => t.GetMethods().Where(m => m.ReturnType == typeof(ScreenFlowTree))
                     .Select(m => new object[] { t.FullName, m.Name }));
 
-        private static ScreenFlowManager Drive(ScreenFlowTree tree, string fields, int nextSteps)
+        internal static ScreenFlowManager Drive(ScreenFlowTree tree, string fields, int nextSteps)
         {
             var manager = new ScreenFlowManager(tree);
             foreach (var field in fields.Split(';', StringSplitOptions.RemoveEmptyEntries))

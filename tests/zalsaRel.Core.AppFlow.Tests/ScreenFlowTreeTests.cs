@@ -19,9 +19,7 @@ namespace zalsaRel.Core.AppFlow.Tests
             tree.RemoveActivity(Find(tree, ScreenType.AdditionalInfo));
 
             Assert.Equal(details.Id, Find(tree, ScreenType.PictureTaking).ParentActivityId);
-            var manager = new ScreenFlowManager(tree);
-            Enumerable.Range(0, 5).ToList().ForEach(_ => manager.TriggerState(TriggerType.NextStep));
-            Assert.Equal(ModelStates.PictureTaking, manager.CurrentState);
+            Assert.Equal(ModelStates.PictureTaking, ScreenFlowManagerTests.Drive(tree, "", 5).CurrentState);
 
             var count = tree.Activities.Count();
             tree.RemoveActivity(Find(tree, ScreenType.HostSelection), true);
