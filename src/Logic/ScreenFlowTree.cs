@@ -155,6 +155,7 @@ namespace zalsaRel.Core.AppFlow.Logic
                 var activity = new ScreenFlowActivity(node.Id, tree, node.ScreenParameters, node.AllowNavigateBack, cond);
                 // A null parent id here attaches the node to the current root through AddActivity.
                 activity.ParentActivityId = node.ParentActivityId;
+                activity.OriginalActivityId = node.OriginalActivityId;
                 tree.AddActivity(activity);
             }
             return tree;

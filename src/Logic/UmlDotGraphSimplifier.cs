@@ -13,7 +13,7 @@ namespace zalsaRel.Core.AppFlow.Logic
         /// </summary>
         /// <param name="graph">Dot-notation graph.</param>
         /// <returns>Cleaned up dot graph, ready to be rendered.</returns>
-        internal static object Clean(string graph)
+        public static object Clean(string graph)
         {
             var regexPrevStep = new Regex(@"^.+""PrevStep"".+$", RegexOptions.Compiled | RegexOptions.Multiline);
             var regexReset = new Regex(@"^.+""Reset"".+$", RegexOptions.Compiled | RegexOptions.Multiline);
@@ -22,7 +22,7 @@ namespace zalsaRel.Core.AppFlow.Logic
             var regexChangePicture = new Regex(@"^.+""ChangePicture"".+$", RegexOptions.Compiled | RegexOptions.Multiline);
             // Lazy match from a HostNotFound node up to the first FlowCompleted node, across lines
             // because of Singleline, so the whole error branch between them goes in one cut.
-            var regexRemoveError = new Regex(@"HostNotFound_\d{1,3}.+?FlowCompleted_\d+""];", RegexOptions.Compiled | RegexOptions.Singleline);
+            var regexRemoveError = new Regex(@"""HostNotFound_\d{1,3}.+?FlowCompleted_\d+""];", RegexOptions.Compiled | RegexOptions.Singleline);
 
             // Runs before the per-line removals so that the span it matches is still intact when
             // it is cut.

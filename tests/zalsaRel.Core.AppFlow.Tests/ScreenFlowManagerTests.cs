@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Stateless.Graph;
 using Xunit;
 using zalsaRel.Core.AppFlow.Factories;
 using zalsaRel.Core.AppFlow.Logic;
@@ -180,6 +181,22 @@ namespace zalsaRel.Core.AppFlow.Tests
             manager = Drive(new ScreenFlowFactory().BuildDefaultFlow(), "", 8);
             Assert.False(manager.TriggerState(TriggerType.HostNotFound));
             Assert.Equal(ModelStates.Greetings, manager.CurrentState);
+        }
+
+        [Fact]
+        public void CleanedDiagramKeepsTheForwardEdgesOnly()
+        {
+            var graph = (string)UmlDotGraphSimplifier.Clean(UmlDotGraph.Format(new ScreenFlowManager(new ScreenFlowFactory().BuildDefaultFlow()).Info));
+
+            foreach (var kept in new[] { "rankdir=\"TB\"", "label=\"Next\"", "label=\"SignOut\"", "label=\"Finish\"", "label=\"Next [ELSE]\"" })
+            {
+                Assert.Contains(kept, graph);
+            }
+            foreach (var dropped in new[] { "\"PrevStep\"", "\"Reset\"", "\"ChangePicture\"", "_other_" })
+            {
+                Assert.DoesNotContain(dropped, graph);
+            }
+            Assert.All(graph.Split('\n'), line => Assert.Equal(0, line.Count(c => c == '"') % 2));
         }
     }
 }

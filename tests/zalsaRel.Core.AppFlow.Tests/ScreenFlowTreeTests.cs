@@ -50,5 +50,29 @@ namespace zalsaRel.Core.AppFlow.Tests
             Assert.Same(direct, tree.FindChildNodeOfType(start, ScreenType.PictureTaking));
             Assert.Null(tree.FindChildNodeOfType(direct, ScreenType.PictureTaking));
         }
+
+        [Fact]
+        public void RestoredFlowKeepsItsLoopBackAndItsConditions()
+        {
+            var tree = new ScreenFlowTree();
+            var greeting = new ScreenFlowActivity(tree, new GreetingsScreen());
+            tree.AddActivity(greeting);
+            var visitorType = greeting.AddChild(new VisitorTypeSelectionScreen());
+            var details = visitorType.AddChild(new VisitorDetailsScreen(), true, new DataFieldConditionNoFallback("AskDetails", Operator.Equals, "Yes"));
+            details.ReturnTo(visitorType, new DataFieldCondition("Again", Operator.Equals, "Yes"));
+            details.AddChild(new MeetingDetailsScreen(), true, new FallbackCondition());
+            var restored = (ScreenFlowTree)tree.RestoreFromDTO(tree.SaveToDTO());
+
+            foreach (var flow in new[] { tree, restored })
+            {
+                var manager = ScreenFlowManagerTests.Drive(flow, "AskDetails=Yes;Again=Yes", 4);
+                Assert.Equal(ModelStates.VisitorProfile, manager.CurrentState);
+                manager.DataFields["Again"] = "No";
+                Assert.True(manager.TriggerState(TriggerType.NextStep));
+                Assert.Equal(ModelStates.MeetingDetails, manager.CurrentState);
+            }
+            Assert.Equal(tree.Activities.Select(a => (a.Id, a.OriginalActivityId, a.Condition?.GetType(), a.Condition?.Label)),
+                restored.Activities.Select(a => (a.Id, a.OriginalActivityId, a.Condition?.GetType(), a.Condition?.Label)));
+        }
     }
 }
