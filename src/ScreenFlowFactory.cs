@@ -13,8 +13,8 @@ namespace zalsaRel.Core.AppFlow;
 public class ScreenFlowFactory
 {
     /// <summary>
-    /// Null until BuildFlowWithFeatures runs, so BuildDefaultFlow and BuildMultitenantFlow build
-    /// with every feature switched off.
+    /// Null unless BuildFlowWithFeatures runs; BuildDefaultFlow and BuildMultitenantFlow set it back
+    /// to null, so they build with every feature switched off.
     /// </summary>
     private SignInFlowFeature? _features;
 
@@ -42,6 +42,7 @@ public class ScreenFlowFactory
     /// </summary>
     public ScreenFlowTree BuildDefaultFlow()
     {
+        _features = null;
         // create the screen flow tree
         var flow = new ScreenFlowTree("Default");
 
@@ -60,8 +61,7 @@ public class ScreenFlowFactory
     public ScreenFlowTree BuildFlowWithFeatures(SignInFlowFeature features)
     {
             
-        // Stored in a field and never reset, so a later BuildDefaultFlow or BuildMultitenantFlow
-        // call on the same instance keeps these features.
+        // Stored in a field until a later BuildDefaultFlow or BuildMultitenantFlow call clears it.
         _features = features;
             
         // create the screen flow tree
@@ -193,6 +193,7 @@ public class ScreenFlowFactory
     /// </summary>
     public ScreenFlowTree BuildMultitenantFlow()
     {
+        _features = null;
         // create the screen flow tree
         var flow = new ScreenFlowTree("TenantSearch");
             

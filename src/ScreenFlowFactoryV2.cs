@@ -33,6 +33,7 @@ public class ScreenFlowFactoryV2
     /// </summary>
     public ScreenFlowTree BuildDefaultFlow()
     {
+        _features = null;
         // create the screen flow tree
         var flow = new ScreenFlowTree("Default");
 
@@ -179,6 +180,7 @@ public class ScreenFlowFactoryV2
     /// </summary>
     public ScreenFlowTree BuildMultitenantFlow()
     {
+        _features = null;
         // create the screen flow tree
         var flow = new ScreenFlowTree("Default");
             

@@ -14,9 +14,9 @@ namespace zalsaRel.Core.AppFlow
         /// <summary>
         /// This stays null until BuildFlowWithFeatures runs. Every feature check treats null as "no
         /// features", except the early validation step in CreateCommonFlowForActivity, which treats
-        /// null as single validation and therefore enabled. The value persists on the instance, so
-        /// BuildDefaultFlow or BuildMultitenantFlow called afterwards on the same factory use the
-        /// last features given.
+        /// null as single validation and therefore enabled. BuildDefaultFlow and BuildMultitenantFlow
+        /// set it back to null; the other flows built afterwards on the same factory use the last
+        /// features given.
         /// </summary>
         private SignInFlowFeature? _features = null;
 
@@ -34,6 +34,7 @@ namespace zalsaRel.Core.AppFlow
         
         public virtual ScreenFlowTree BuildDefaultFlow()
         {
+            _features = null;
             var flowTree = new ScreenFlowTree("Default");
 
             var greetingsActivity = new ScreenFlowActivity(flowTree, new GreetingsScreen(), true);
@@ -293,6 +294,7 @@ namespace zalsaRel.Core.AppFlow
         #region MultiTenant Flows
         public ScreenFlowTree BuildMultitenantFlow()
         {
+            _features = null;
             var flowTree = new ScreenFlowTree("TenantSearch");
 
             var greeting = new GreetingsScreen();

@@ -26,7 +26,7 @@ namespace zalsaRel.Core.AppFlow
             // Both branches read the "Vaccinated" field, which the yes/no screen writes through
             // its ResultFieldKey. The key and the compared value must match what that screen
             // stores.
-            var cond_vaccinated = new DataFieldCondition("Vaccinated", Logic.Operator.Equals, "No");
+            var cond_vaccinated = new DataFieldCondition("Vaccinated", Logic.Operator.Equals, "Yes");
             // Wraps the other condition so this branch is the alternative to it. Whichever way the
             // answer goes, exactly one of the two children applies.
             var cond_notVaccinated = new FallbackCondition(new IGenericFlowCondition[] { cond_vaccinated });

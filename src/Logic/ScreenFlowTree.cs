@@ -113,7 +113,7 @@ namespace zalsaRel.Core.AppFlow.Logic
             }
 
             //Check if parent exists
-            var parentActivity = Activities.Where(x => x.Id == newActivity.ParentActivityId.Value);
+            var parentActivity = Activities.FirstOrDefault(x => x.Id == newActivity.ParentActivityId.Value);
             if (parentActivity == null)
             {
                 throw new ArgumentException("Parent activity not found.", "newActivity.ParentActivityId");
@@ -285,6 +285,7 @@ namespace zalsaRel.Core.AppFlow.Logic
             if (activity.ScreenParameters.ScreenType == ScreenType.VisitorSignOut)
             {
                 _activities.Remove(activity);
+                if (activity.ParentActivityId.HasValue) SyncFallbackConditions(activity.ParentActivityId.Value);
                 return;
             }
 
@@ -298,6 +299,7 @@ namespace zalsaRel.Core.AppFlow.Logic
                     RemoveActivity(child, true);
                 }
                 _activities.Remove(activity);
+                if (activity.ParentActivityId.HasValue) SyncFallbackConditions(activity.ParentActivityId.Value);
                 return;
             }
 
@@ -310,6 +312,7 @@ namespace zalsaRel.Core.AppFlow.Logic
                 act.ParentActivityId = oldParentId;
             }
             _activities.Remove(activity);
+            if (oldParentId.HasValue) SyncFallbackConditions(oldParentId.Value);
         }
     }
 }

@@ -35,7 +35,8 @@ namespace zalsaRel.Core.AppFlow.Logic
 
             // Drop the blank lines left by the removals and lay the graph out top to bottom;
             // "_other_" shows as ELSE.
-            graph = graph.Replace(@"rankdir=""LR""", @"rankdir=""TB""").Replace("\n\n", "\n").Replace("_other_", "ELSE").Replace("\"NextStep", "\"Next");
+            graph = Regex.Replace(graph, @"\n\s*\n", "\n");
+            graph = graph.Replace(@"rankdir=""LR""", @"rankdir=""TB""").Replace("_other_", "ELSE").Replace("\"NextStep", "\"Next");
             return graph;
         }
     }

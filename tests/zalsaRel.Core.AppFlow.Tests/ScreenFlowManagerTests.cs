@@ -82,6 +82,29 @@ namespace zalsaRel.Core.AppFlow.Tests
         }
 
         [Theory]
+        [InlineData("Vaccinated=Yes", ModelStates.LegalDocuments)]
+        [InlineData("Vaccinated=No", ModelStates.PhotoInstructions)]
+        public void VaccinationAnswerChoosesItsOwnBranch(string fields, ModelStates expected)
+        {
+            Assert.Equal(expected, Drive(new ScreenFlowFactoryV3Vaccination().BuildDefaultFlow(), fields, 7).CurrentState);
+        }
+
+        [Theory]
+        [InlineData(typeof(ScreenFlowFactory))]
+        [InlineData(typeof(ScreenFlowFactoryV2))]
+        [InlineData(typeof(ScreenFlowFactoryV3))]
+        public void FlowsBuiltAfterAFeatureFlowHaveTheFeaturesOff(Type factoryType)
+        {
+            dynamic factory = Activator.CreateInstance(factoryType);
+            Func<ScreenFlowTree, bool> countdown = tree => tree.Activities.Select(a => a.ScreenParameters).OfType<IdScanningScreen>().Any(s => s.CountdownTimerEnabled);
+
+            Assert.True(countdown(factory.BuildFlowWithFeatures(SignInFlowFeature.TouchlessExperience)));
+            Assert.False(countdown(factory.BuildDefaultFlow()));
+            factory.BuildFlowWithFeatures(SignInFlowFeature.TouchlessExperience);
+            Assert.False(countdown(factory.BuildMultitenantFlow()));
+        }
+
+        [Theory]
         [InlineData("IdScanned=yes", ModelStates.NORLETRO_ScanConfimation)]
         [InlineData("IdScanned=No", ModelStates.GenericText)]
         [InlineData("", ModelStates.GenericText)]

@@ -33,6 +33,21 @@ namespace zalsaRel.Core.AppFlow.Tests
         }
 
         [Fact]
+        public void RemovingAConditionedBranchLeavesTheFallbackToTheRest()
+        {
+            var tree = new ScreenFlowTree();
+            var greeting = new ScreenFlowActivity(tree, new GreetingsScreen());
+            tree.AddActivity(greeting);
+            var visitorType = greeting.AddChild(new VisitorTypeSelectionScreen());
+            var guest = visitorType.AddChild(new PictureTakingScreen(), true, new DataFieldCondition("Type", Operator.Equals, "Guest"));
+            visitorType.AddChild(new MeetingDetailsScreen(), true, new DataFieldCondition("Type", Operator.Equals, "Staff"));
+            visitorType.AddChild(new HostSelectionScreen(), true, new FallbackCondition());
+            tree.RemoveActivity(guest);
+
+            Assert.Equal(ModelStates.HostSelection, ScreenFlowManagerTests.Drive(tree, "Type=Guest", 2).CurrentState);
+        }
+
+        [Fact]
         public void FindNodeOfTypeTakesTheNearestMatch()
         {
             var tree = new ScreenFlowFactory().BuildDefaultFlow();

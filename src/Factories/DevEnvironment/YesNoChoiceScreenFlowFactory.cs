@@ -33,7 +33,6 @@ namespace zalsaRel.Core.AppFlow.Factories.DevEnvironment
 			return privacyActivity
 				.AddChild(new VisitorDetailsScreen())
 				.AddChild(new AdditionalInfoScreen())
-				.AddChild(new AdditionalInfoScreen())
 				.AddChild(new YesNoChoiceScreen
 				{
 					TextToShow = "Have you been vaccinated?",
