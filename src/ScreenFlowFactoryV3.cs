@@ -203,22 +203,22 @@ namespace zalsaRel.Core.AppFlow
             };
 
             //visitor navigates to host selection screen
-            var hostNotFoundScreen = validateVisitor
+            var hostSelectionActivity = validateVisitor
                 .AddChild(new HostSelectionScreen(), true, new FallbackCondition(conditionsForValidationFailed));
             
             //we check if the host was not found -only possible if server says we can choose a new one.
-            var hostFoundActivity = hostNotFoundScreen
+            var hostNotFoundActivity = hostSelectionActivity
                 .AddChild(new HostNotFoundScreen(), true, newHostSelectedCondition)
                 .AddChild(SignInDocumentsScreen);
             
             // Each branch gets its own copy of the final steps: second validation, the web view,
             // meeting details, the badge and the end screen. A change in BuildFinalActivities
             // therefore applies to both the "new host" and the "host valid" paths.
-            BuildFinalActivities(hostFoundActivity);
+            BuildFinalActivities(hostNotFoundActivity);
             
             //host is valid, continue with standard flow
 
-            var standardFlowActivity = hostNotFoundScreen
+            var standardFlowActivity = hostSelectionActivity
                 .AddChild(SignInDocumentsScreen, true, new FallbackCondition(conditionsForHostSelection));
 
             BuildFinalActivities(standardFlowActivity);
@@ -237,21 +237,21 @@ namespace zalsaRel.Core.AppFlow
             {
                 newHostSelectedCondition
             });
-            var validateVisitor = startActivity.AddChild(new HostSelectionScreen());
+            var hostSelectionActivity = startActivity.AddChild(new HostSelectionScreen());
 
             //we check if the host was not found -only possible if server says we can choose a new one.
-            var hostNotFoundActivity = validateVisitor.AddChild(new HostNotFoundScreen(), true, newHostSelectedCondition)
+            var hostNotFoundActivity = hostSelectionActivity.AddChild(new HostNotFoundScreen(), true, newHostSelectedCondition)
                 .AddChild(new ServerInteractionsScreen{ Action = ServerAction.ValidateVisitor, IsEnabled = EnableVisitorValidationStep }, false);
             // This is the fallback branch for the case where HostSelected is not "No", meaning the
             // host was accepted as chosen. It validates directly, without the HostNotFoundScreen.
-            var serverResponseHostNotFoundActivity = validateVisitor.AddChild(new ServerInteractionsScreen { Action = ServerAction.ValidateVisitor, IsEnabled = EnableVisitorValidationStep }, false, standardFlowCondition);
+            var hostFoundActivity = hostSelectionActivity.AddChild(new ServerInteractionsScreen { Action = ServerAction.ValidateVisitor, IsEnabled = EnableVisitorValidationStep }, false, standardFlowCondition);
             
             //validation has failed, visitor is in the block list
             var validationFailedCondition = new DataFieldCondition("VisitorValidationFailed", Operator.Equals, "Yes");
             var failedValidationFallbackCondition = new FallbackCondition(new IGenericFlowCondition[] {validationFailedCondition});
             hostNotFoundActivity.AddChild(ValidationFailedScreen, true, validationFailedCondition)
                 .AddChild(EndScreen);
-            serverResponseHostNotFoundActivity.AddChild(ValidationFailedScreen, true, validationFailedCondition)
+            hostFoundActivity.AddChild(ValidationFailedScreen, true, validationFailedCondition)
                 .AddChild(EndScreen);
 
             //host is valid, continue with standard flow
@@ -259,7 +259,7 @@ namespace zalsaRel.Core.AppFlow
 
             BuildFinalActivities(serverHostNotFoundResponse);
 
-            var serverResponse = serverResponseHostNotFoundActivity.AddChild(SignInDocumentsScreen, true, failedValidationFallbackCondition);
+            var serverResponse = hostFoundActivity.AddChild(SignInDocumentsScreen, true, failedValidationFallbackCondition);
 
             BuildFinalActivities(serverResponse);
         }
@@ -324,23 +324,23 @@ namespace zalsaRel.Core.AppFlow
             var greetingsActivity = new ScreenFlowActivity(flowTree, greeting, true);
             flowTree.AddActivity(greetingsActivity);
             var finalScreen = new VirtualEndScreen();
-            var countdownReset = new VisitorSignOutScreen();
-            var sodScreen = new LegalDocumentsScreen {DocumentType = LegalFlowType.SignOut};
+            var signOutScreen = new VisitorSignOutScreen();
+            var signOutDocumentsScreen = new LegalDocumentsScreen {DocumentType = LegalFlowType.SignOut};
 
-            var signoutActivity = greetingsActivity.AddChild(countdownReset);
+            var signoutActivity = greetingsActivity.AddChild(signOutScreen);
             var qrScanner = signoutActivity
                 .AddChild(new BarcodeScanScreen {ScanMode = BarcodeScanMode.SignOut});
             
             var qrNotFound = new DataFieldCondition("VisitorFound", Operator.Equals, "No");
             qrScanner.AddChild(CreateQrNotFoundScreen(), true, qrNotFound);
 
-            signoutActivity.AddChild(sodScreen)
+            signoutActivity.AddChild(signOutDocumentsScreen)
                 .AddChild(finalScreen);
 
-            // The same sodScreen and finalScreen instances are reached both directly from sign-out
-            // and from a successful QR scan. Whenever VisitorFound is anything other than "No",
-            // including when it is not set, the flow continues to the documents.
-            qrScanner.AddChild(sodScreen, true, new FallbackCondition(
+            // The same signOutDocumentsScreen and finalScreen instances are reached both directly
+            // from sign-out and from a successful QR scan. Whenever VisitorFound is anything other
+            // than "No", including when it is not set, the flow continues to the documents.
+            qrScanner.AddChild(signOutDocumentsScreen, true, new FallbackCondition(
                     new IGenericFlowCondition[] { qrNotFound }))
                 .AddChild(finalScreen);
 
@@ -358,10 +358,10 @@ namespace zalsaRel.Core.AppFlow
             var greetingsActivity = new ScreenFlowActivity(flowTree, greeting, true);
             flowTree.AddActivity(greetingsActivity);
             var finalScreen = new VirtualEndScreen();
-            var countdownReset = new VisitorSignOutScreen();
-            var sodScreen = new LegalDocumentsScreen {DocumentType = LegalFlowType.SignOut};
+            var signOutScreen = new VisitorSignOutScreen();
+            var signOutDocumentsScreen = new LegalDocumentsScreen {DocumentType = LegalFlowType.SignOut};
 
-            var signoutActivity = greetingsActivity.AddChild(countdownReset);
+            var signoutActivity = greetingsActivity.AddChild(signOutScreen);
             var qrScanner = signoutActivity
                 .AddChild(new BarcodeScanScreen {ScanMode = BarcodeScanMode.SignOut});
 
@@ -371,13 +371,13 @@ namespace zalsaRel.Core.AppFlow
             // The custom fields are attached only on the direct sign-out branch. The QR-scan
             // branch below goes from documents straight to the end, so the fields do not appear on
             // that path.
-            signoutActivity.AddChild(sodScreen)
+            signoutActivity.AddChild(signOutDocumentsScreen)
                 .AddChild(new AdditionalInfoScreen { DataFields = fields, IsEnabled = true })
                 .AddChild(finalScreen);
 
             
 
-            qrScanner.AddChild(sodScreen, true, new FallbackCondition(new IGenericFlowCondition[] { qrNotFound })).AddChild(finalScreen);
+            qrScanner.AddChild(signOutDocumentsScreen, true, new FallbackCondition(new IGenericFlowCondition[] { qrNotFound })).AddChild(finalScreen);
             return flowTree;
         }
 
