@@ -249,7 +249,7 @@ namespace zalsaRel.Core.AppFlow.Factories
 
 			var privacyDocumentsScreen = new LegalDocumentsScreen { DocumentType = LegalFlowType.PrivacyPolicy };
 
-			var wizardScreen = visitorTypeSelection
+			var validateVisitorActivity = visitorTypeSelection
 				.AddChild(privacyDocumentsScreen)
 				.AddChild(new IdScanningScreen())
 				.AddChild(new VisitorDetailsScreen())
@@ -258,8 +258,8 @@ namespace zalsaRel.Core.AppFlow.Factories
 
 			// VisitorValidationFailed equal to "Yes" leads to the failure screen and exit; the
 			// fallback covers every other value.
-			var hostField = new DataFieldCondition(DataFieldKeys.VISITOR_VALIDATION_FAILED, Operator.Equals, "Yes");
-			var hostCond = new[] { hostField };
+			var validationFailedCondition = new DataFieldCondition(DataFieldKeys.VISITOR_VALIDATION_FAILED, Operator.Equals, "Yes");
+			var validationFailedConditions = new[] { validationFailedCondition };
 
 
 			// The Next button is turned off, so the visitor can only go back or wait for the
@@ -276,14 +276,14 @@ namespace zalsaRel.Core.AppFlow.Factories
 
 			// One end screen instance closes the failure branch and both host branches.
 			var exitScreen = new VirtualEndScreen();
-			wizardScreen.AddChild(validationFailedScreen, condition: hostField).AddChild(exitScreen);
+			validateVisitorActivity.AddChild(validationFailedScreen, condition: validationFailedCondition).AddChild(exitScreen);
 
 			// HostSelected equal to "No" passes through the host-not-found screen before the
 			// sign-in documents; otherwise the documents come straight away.
 			var hostSelected = new DataFieldCondition(DataFieldKeys.HOST_SELECTED, Operator.Equals, "No");
 			var hostSelectedCond = new[] { hostSelected };
 
-			var hostSelection = wizardScreen.AddChild(new PictureTakingScreen(), true, new FallbackCondition(hostCond)).AddChild(new HostSelectionScreen());
+			var hostSelection = validateVisitorActivity.AddChild(new PictureTakingScreen(), true, new FallbackCondition(validationFailedConditions)).AddChild(new HostSelectionScreen());
 
 			hostSelection.AddChild(new HostNotFoundScreen(), condition: hostSelected).AddChild(new LegalDocumentsScreen { DocumentType = LegalFlowType.SignIn }).AddChild(new MeetingDetailsScreen()).AddChild(new BadgePrintingScreen()).AddChild(exitScreen);
 			hostSelection.AddChild(new LegalDocumentsScreen { DocumentType = LegalFlowType.SignIn }, condition: new FallbackCondition(hostSelectedCond)).AddChild(new MeetingDetailsScreen()).AddChild(new BadgePrintingScreen()).AddChild(exitScreen);

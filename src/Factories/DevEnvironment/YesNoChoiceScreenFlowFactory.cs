@@ -12,20 +12,20 @@ namespace zalsaRel.Core.AppFlow.Factories.DevEnvironment
 		protected override ScreenFlowActivity BeforeValidationActivities(ScreenFlowActivity startActivity)
 		{
 			// These instances are reused by both sign-out branches.
-			var disclaimer = new VisitorSignOutScreen();
+			var visitorSignOutScreen = new VisitorSignOutScreen();
 			var legalDocs = new LegalDocumentsScreen { DocumentType = LegalFlowType.SignOut };
 			startActivity
-				.AddChild(disclaimer)
+				.AddChild(visitorSignOutScreen)
 				.AddChild(legalDocs)
 				.AddChild(this.EndScreen);
 
-			var nextScreen = startActivity.AddChild(new VisitorTypeSelectionScreen());
+			var visitorTypeActivity = startActivity.AddChild(new VisitorTypeSelectionScreen());
 
 			// Build Screen flow
-			var screen = new LegalDocumentsScreen { DocumentType = LegalFlowType.PrivacyPolicy };
-			var privacyActivity = nextScreen.AddChild(screen);
+			var privacyPolicyScreen = new LegalDocumentsScreen { DocumentType = LegalFlowType.PrivacyPolicy };
+			var privacyActivity = visitorTypeActivity.AddChild(privacyPolicyScreen);
 
-			nextScreen.AddChild(disclaimer)
+			visitorTypeActivity.AddChild(visitorSignOutScreen)
 				.AddChild(legalDocs)
 				.AddChild(this.EndScreen);
 			// The yes/no answer is stored under VisitorVaccinated, not the AreYouVaccinated key
