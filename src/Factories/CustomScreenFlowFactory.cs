@@ -27,7 +27,7 @@ namespace zalsaRel.Core.AppFlow.Factories
             
             DataFieldCondition visitorTypeVisitor = new DataFieldCondition("VisitorType", Operator.Equals, "Visitor");
             DataFieldCondition visitorTypeContractor = new DataFieldCondition("VisitorType", Operator.Equals, "Contractor");
-            var conditions00 = new IGenericFlowCondition[] { visitorTypeVisitor, visitorTypeContractor };
+            var visitorTypeConditions = new IGenericFlowCondition[] { visitorTypeVisitor, visitorTypeContractor };
 
             GenericTextScreen noticeScreen = new GenericTextScreen
             {
@@ -40,14 +40,14 @@ namespace zalsaRel.Core.AppFlow.Factories
             };
             // The same notice screen instance hangs under both visitor types; whichever type is
             // chosen gets this notice.
-            var notice1 = privacyPolicyActivity.AddChild(noticeScreen, true, visitorTypeVisitor);
-            var notice2 = privacyPolicyActivity.AddChild(noticeScreen, true, visitorTypeContractor);
+            privacyPolicyActivity.AddChild(noticeScreen, true, visitorTypeVisitor);
+            privacyPolicyActivity.AddChild(noticeScreen, true, visitorTypeContractor);
             
             // Taken only when neither visitor type condition holds, because the fallback is built
             // from both of them.
             var idScanningCommonActivity = privacyPolicyActivity.
                 AddChild(new IdScanningScreen { CountdownTimerEnabled = Features?.HasFlag(SignInFlowFeature.TouchlessExperience) ?? false }, true,  
-                new FallbackCondition(conditions00));
+                new FallbackCondition(visitorTypeConditions));
 
             visitorType.
             AddChild(visitorSignOut, true).

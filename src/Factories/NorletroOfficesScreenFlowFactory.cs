@@ -13,10 +13,10 @@ namespace zalsaRel.Core.AppFlow.Factories
     {
         public ScreenFlowTree BuildDefaultFlow()
         {
-            var dt = new ScreenFlowTree("Default");
-            var greetings = new ScreenFlowActivity(dt, new GreetingsScreen(), true);
+            var flowTree = new ScreenFlowTree("Default");
+            var greetings = new ScreenFlowActivity(flowTree, new GreetingsScreen(), true);
 
-            dt.AddActivity(greetings);
+            flowTree.AddActivity(greetings);
 
             // FlowId selects the branch: "Employee" and "NORLETROPreReg" each get their own
             // subtree, and any other value falls through to the new-visitor path.
@@ -24,13 +24,13 @@ namespace zalsaRel.Core.AppFlow.Factories
             var preRegFlow = new DataFieldCondition("FlowId", Operator.Equals, "NORLETROPreReg");
             // The fallback is built from the two branch conditions, so it matches only when
             // neither of them does.
-            var fresh = new FallbackCondition(new IGenericFlowCondition[] { empFlow, preRegFlow });
+            var newVisitorCondition = new FallbackCondition(new IGenericFlowCondition[] { empFlow, preRegFlow });
 
-            CreateNewVisitorFlow(greetings, fresh);
+            CreateNewVisitorFlow(greetings, newVisitorCondition);
             CreateEmployeeFlow(greetings, empFlow);
             CreatePreRegisteredFlow(greetings, preRegFlow);
             
-            return dt;
+            return flowTree;
         }
 
         /// <summary>
@@ -84,8 +84,8 @@ namespace zalsaRel.Core.AppFlow.Factories
             // After the ID scan, the visitor goes straight to the common flow unless
             // IdScanVisitorFound is "No"; in that case the QR scan below is offered.
             AddCommonFlow(idScanningActivity, new FallbackCondition(new [] { qrNotFound }));
-            var startingScreen = idScanningActivity.AddChild(new BarcodeScanScreen{ScanMode = BarcodeScanMode.PreRegistration}, true, qrNotFound);
-            var notFoundScreen = new GenericTextScreen
+            var barcodeActivity = idScanningActivity.AddChild(new BarcodeScanScreen{ScanMode = BarcodeScanMode.PreRegistration}, true, qrNotFound);
+            var networkErrorScreen = new GenericTextScreen
             {
                 ScreenTitleLabelId = "connection_error_header",
                 TextToShow = "connection_error",
@@ -103,29 +103,29 @@ namespace zalsaRel.Core.AppFlow.Factories
             // The network error is added before the not-found check, so a visitor flagged with
             // both conditions gets this screen when children are matched in the order they are
             // added.
-            startingScreen.AddChild(notFoundScreen, true, networkValidation);
-            startingScreen.AddChild(validationQrCodeScreen, true, visitorNotFound);
-            AddCommonFlow(startingScreen, fallbackValidation);
+            barcodeActivity.AddChild(networkErrorScreen, true, networkValidation);
+            barcodeActivity.AddChild(validationQrCodeScreen, true, visitorNotFound);
+            AddCommonFlow(barcodeActivity, fallbackValidation);
 
             var signOut = new VisitorSignOutScreen();
             var signOutLegalDoc = new LegalDocumentsScreen { DocumentType = LegalFlowType.SignOut };
             var endScreen = new VirtualEndScreen();
             // Gives the barcode scan step a way out to sign-out without going through the common
             // flow.
-            startingScreen.AddChild(signOut).AddChild(signOutLegalDoc).AddChild(endScreen);
+            barcodeActivity.AddChild(signOut).AddChild(signOutLegalDoc).AddChild(endScreen);
 
 
             // A search screen that comes after the barcode scan; it takes the same three outcomes
             // as the scan (network error, not found, common flow).
-            var scan = startingScreen
+            var searchActivity = barcodeActivity
                 .AddChild(new ReturningVisitorSearchScreen
                 {
                     SearchMode = ReturningVisitorSearchMode.PreRegistration
                 });
 
-            scan.AddChild(notFoundScreen, true, networkValidation);
-            scan.AddChild(validationQrCodeScreen, true, visitorNotFound);
-            AddCommonFlow(scan, fallbackValidation);
+            searchActivity.AddChild(networkErrorScreen, true, networkValidation);
+            searchActivity.AddChild(validationQrCodeScreen, true, visitorNotFound);
+            AddCommonFlow(searchActivity, fallbackValidation);
         }
 
         /// <summary>
@@ -164,26 +164,26 @@ namespace zalsaRel.Core.AppFlow.Factories
 
         public ScreenFlowTree CreatePreRegisteredFlow()
         {
-            var dt = new ScreenFlowTree("NORLETROPreReg");
-            var greetings = new ScreenFlowActivity(dt, new GreetingsScreen(), true);
+            var flowTree = new ScreenFlowTree("NORLETROPreReg");
+            var greetings = new ScreenFlowActivity(flowTree, new GreetingsScreen(), true);
 
-            dt.AddActivity(greetings);
+            flowTree.AddActivity(greetings);
             
             CreatePreRegisteredFlow(greetings);
 
-            return dt;
+            return flowTree;
         }
 
         public ScreenFlowTree CreateEmployeeFlow()
         {
-            var dt = new ScreenFlowTree("Employee");
-            var greetings = new ScreenFlowActivity(dt, new GreetingsScreen(), true);
+            var flowTree = new ScreenFlowTree("Employee");
+            var greetings = new ScreenFlowActivity(flowTree, new GreetingsScreen(), true);
 
-            dt.AddActivity(greetings);
+            flowTree.AddActivity(greetings);
 
             CreateEmployeeFlow(greetings);
 
-            return dt;
+            return flowTree;
         }
 
         /// <summary>
@@ -217,7 +217,7 @@ namespace zalsaRel.Core.AppFlow.Factories
             visitorActivity.AddChild(validationScreen, true, validationCondition).AddChild(endScreen);
 
             var hostSelection = new DataFieldCondition("HostSelected", Operator.Equals, "No");
-            var hostSelectionActivities = new[] {hostSelection};
+            var hostSelectionConditions = new[] {hostSelection};
             
             // Only reached when validation has not failed, because the fallback wraps the failure
             // condition.
@@ -233,7 +233,7 @@ namespace zalsaRel.Core.AppFlow.Factories
                 .AddChild(new BadgePrintingScreen())
                 .AddChild(endScreen);
 
-            hostScreenActivity.AddChild(new LegalDocumentsScreen {DocumentType = LegalFlowType.SignIn}, true, new FallbackCondition(hostSelectionActivities))
+            hostScreenActivity.AddChild(new LegalDocumentsScreen {DocumentType = LegalFlowType.SignIn}, true, new FallbackCondition(hostSelectionConditions))
                 .AddChild(new MeetingDetailsScreen())
                 .AddChild(new BadgePrintingScreen())
                 .AddChild(endScreen);

@@ -18,22 +18,20 @@ namespace zalsaRel.Core.AppFlow.Factories
             startActivity.AddChild(signOut).AddChild(signOutLegalDoc).AddChild(EndScreen);
 
             var visitorType = startActivity.AddChild(new VisitorTypeSelectionScreen());
-            var pl = new LegalDocumentsScreen { DocumentType = LegalFlowType.PrivacyPolicy };
+            var privacyPolicyScreen = new LegalDocumentsScreen { DocumentType = LegalFlowType.PrivacyPolicy };
 
-            var idScanningActivity = visitorType.AddChild(pl)
+            var idScanningActivity = visitorType.AddChild(privacyPolicyScreen)
                 .AddChild(new IdScanningScreen());
 
             // The sign-out screen objects are shared with the start branch, so both branches
             // attach to the same screen instances.
             visitorType.AddChild(signOut).AddChild(signOutLegalDoc).AddChild(EndScreen);
 
-            var personalDetailsActivity = idScanningActivity
+            return idScanningActivity
                 .AddChild(new VisitorDetailsScreen())
                 .AddChild(new AdditionalInfoScreen())
                 .AddChild(new PhotoInstructionsScreen { NextButtonLabelId = "Ready", ScreenTitleLabelId = "Pre-screening"})
                 .AddChild(new PictureTakingScreen());
-
-            return personalDetailsActivity;
         }
     }
 }

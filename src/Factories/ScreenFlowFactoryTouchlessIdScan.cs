@@ -18,9 +18,9 @@ namespace zalsaRel.Core.AppFlow.Factories
             startActivity.AddChild(signOut).AddChild(signOutLegalDoc).AddChild(EndScreen);
 
             var visitorType = startActivity.AddChild(new VisitorTypeSelectionScreen());
-            var pl = new LegalDocumentsScreen { DocumentType = LegalFlowType.PrivacyPolicy };
+            var privacyPolicyScreen = new LegalDocumentsScreen { DocumentType = LegalFlowType.PrivacyPolicy };
             
-            var idScanningActivity = visitorType.AddChild(pl)
+            var idScanningActivity = visitorType.AddChild(privacyPolicyScreen)
                 .AddChild(new GenericTextScreen
                 {
                     BackButtonEnabled = true,
@@ -35,12 +35,10 @@ namespace zalsaRel.Core.AppFlow.Factories
 
             visitorType.AddChild(signOut).AddChild(signOutLegalDoc).AddChild(EndScreen);
 
-            var personalDetailsActivity = idScanningActivity
+            return idScanningActivity
                 .AddChild(new VisitorDetailsScreen())
                 .AddChild(new AdditionalInfoScreen())
                 .AddChild(new PictureTakingScreen());
-
-            return personalDetailsActivity;
         }
     }
 }

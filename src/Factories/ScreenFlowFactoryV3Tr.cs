@@ -56,7 +56,7 @@ namespace zalsaRel.Core.AppFlow.Factories
             validationActivity.AddChild(ValidationFailedScreen, true, validationCondition).AddChild(EndScreen);
             
             var hostSelection = new DataFieldCondition("HostSelected", Operator.Equals, "No");
-            var hostSelectionActivities = new[] { hostSelection };
+            var hostSelectionConditions = new[] { hostSelection };
 
             var hostScreenActivity = validationActivity.AddChild(new HostSelectionScreen(),
                         true, new FallbackCondition(fallbackCondition));
@@ -68,7 +68,7 @@ namespace zalsaRel.Core.AppFlow.Factories
                 .AddChild(OtherDocumentsScreen));
 
             BuildFinalActivities(hostScreenActivity.AddChild(OtherDocumentsScreen, true,
-                new FallbackCondition(hostSelectionActivities)));
+                new FallbackCondition(hostSelectionConditions)));
         }
 
         

@@ -242,8 +242,7 @@ namespace zalsaRel.Core.AppFlow.Logic
             }
 
 
-            var node = FindParentNodeOfType(activityNode, screenType);
-            return node;
+            return FindParentNodeOfType(activityNode, screenType);
         }
 
         /// <summary>
